@@ -53,7 +53,7 @@ public class Ability : Interactable
     {
         // The int overload returns 1 to 7; 8 is excluded.
         moveDirection *= Random.Range(1, 8);
-        flingTarget = moveDirection - (Vector2)transform.position;
+        flingTarget = (Vector2)transform.position + moveDirection;
         StartCoroutine("Fling");
     }
 

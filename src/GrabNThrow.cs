@@ -67,6 +67,7 @@ public class GrabNThrow : Ability
     private void ThrowGrabbed()
     {
         grabbedBoy.IsThrown(playerController.GetActionPointDirection());
+        timeSinceLastLetGo = Time.time;
 
         // Clearing both fields stops Update from throwing again next frame.
         grabbedBoy = null;
