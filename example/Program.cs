@@ -36,7 +36,7 @@ while ((line = Console.ReadLine()) != null)
 {
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     string[] buttons = words.Skip(1).Where(w => Enum.GetNames(typeof(Player.IndexToButtons)).Contains(w)).ToArray();
-    string[] stick = words.Skip(1).Except(buttons).ToArray();
+    string[] stick = words.Skip(1).Where(w => !buttons.Contains(w)).ToArray();
     float x = 0, y = 0;
     if (words.Length == 0 || !int.TryParse(words[0], out int frames) || frames < 1
         || !(stick.Length == 0 || stick.Length == 2 && float.TryParse(stick[0], CultureInfo.InvariantCulture, out x) && float.TryParse(stick[1], CultureInfo.InvariantCulture, out y)))

@@ -49,14 +49,14 @@ public class Dash : Ability
 
         playerController.DisableMovement();
 
-        // At 60 fps each step is about 0.53 units, so the 0.25 window can be stepped over.
+        // MoveTowards stops on the target, so a step of about 0.53 units at 60 fps can't pass it.
         while (distanceToTarget >= 0.25f)
         { 
-            player.transform.Translate(dashDirection * dashSpeed * Time.deltaTime);
+            player.transform.position = Vector2.MoveTowards(player.transform.position, dashTarget, dashSpeed * Time.deltaTime);
             distanceToTarget = Vector2.Distance(player.transform.position, dashTarget);
             
             // This ends the dash once the player is farther from the target than the whole dash
-            // length, which also ends it if the target was passed.
+            // length.
             if(distanceToTarget > dashLength)
             {
                 break;

@@ -71,11 +71,11 @@ public class Enemy : MonoBehaviour
             // Do attack in their current state
             if (currentState == CurrentState.Attacking)
             {
-                // isAttacking stays true until MoveAndAttack ends, so only one attack runs at a
-                // time.
+                // isAttacking stays true until MoveAndAttack ends or is stopped, so only one attack
+                // runs at a time.
                 if (!isAttacking)
                 {
-                    StartCoroutine(MoveAndAttack());
+                    StartCoroutine("MoveAndAttack");
                 }
 
                 Vector2 enemyToPlayer = transform.position - player.transform.position;
@@ -85,7 +85,8 @@ public class Enemy : MonoBehaviour
                 // degrees of it from under 4 units returns it to kiting.
                 if (Vector2.Angle(enemyToPlayer.normalized, playerAngle) <= 10 && enemyToPlayer.magnitude < 4)
                 {
-                    StopCoroutine(MoveAndAttack());
+                    StopCoroutine("MoveAndAttack");
+                    isAttacking = false;
                     currentState = CurrentState.Kiting;
                 }
             }
@@ -128,7 +129,7 @@ public class Enemy : MonoBehaviour
 
         while (distanceToTarget >= 0.1f)
         {
-            transform.Translate(dashDirection * 32 * Time.deltaTime);
+            transform.position = Vector2.MoveTowards(transform.position, dashTarget, 32 * Time.deltaTime);
             distanceToTarget = Vector2.Distance(transform.position, dashTarget);
 
             // The dash covers 3 units at 32 per second and ends early if it drifts more than 5

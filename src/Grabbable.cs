@@ -88,7 +88,7 @@ public class Grabbable : MonoBehaviour
     {
         while(Vector2.Distance(gameObject.transform.position, target) > 0.1f)
         {
-            gameObject.transform.Translate(direction * throwSpeed * Time.deltaTime);
+            gameObject.transform.position = Vector2.MoveTowards(gameObject.transform.position, target, throwSpeed * Time.deltaTime);
             yield return null;
         }
 

@@ -87,7 +87,7 @@ public class GameTests
         Play(1, "Square");
         Play(20);
         float afterDash = player.transform.position.y;
-        Assert.True(afterDash >= 4);
+        Assert.InRange(afterDash, 3.75f, 4.25f);
 
         Play(1, "Square");
         Play(20);
@@ -144,6 +144,12 @@ public class GameTests
         Play(30);
         Assert.True(enemy.transform.position.x < -5);
 
+        // Past its 2 s cooldown, an enemy within 3 dashes 3 units away.
+        Play(90);
+        enemy.transform.position = new Vector3(-2, 0);
+        Play(20);
+        Assert.InRange(enemy.transform.position.x, -5.5f, -5);
+
         // Its first attack comes 7 to 16 s in.
         for (int frame = 0; frame < 1200 && controller.abilityQueue.Count > 0; frame++)
         {
@@ -151,6 +157,30 @@ public class GameTests
         }
         Assert.Empty(controller.abilityQueue);
         Assert.Null(controller.abilityMappings[0]);
+    }
+
+    [Fact]
+    public void AnAttackingEnemyTurnsBackWhenFacedAndAttacksAgainLater()
+    {
+        controller.AddAbility<Bash>();
+        GameObject enemy = NewEnemy(-5.5f, 0);
+        Stick(1, 0);
+        for (int frame = 0; frame < 1200 && !(enemy.GetComponent<Enemy>().IsAttackMode() && enemy.transform.position.x > -3.9f); frame++)
+        {
+            Play(1);
+        }
+        // Faced from under 4 units, it stops its attack and backs away.
+        Stick(-1, 0);
+        Play(30);
+        Assert.True(enemy.transform.position.x < -4.9f);
+        Assert.Single(controller.abilityQueue);
+
+        Stick(1, 0);
+        for (int frame = 0; frame < 600 && controller.abilityQueue.Count > 0; frame++)
+        {
+            Play(1);
+        }
+        Assert.Empty(controller.abilityQueue);
     }
 
     [Fact]
