@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Bash : Ability
 {
-    private float timeSinceLastBash;
+    private float timeLastBashed;
     private float bashRadius = 2f;
     private float bashCooldown = 0.5f;
 
@@ -17,9 +17,9 @@ public class Bash : Ability
     public override void Use(Player.IndexToButtons buttonIndex)
     {
         // The comparison is strict, so the first bash works only once Time.time passes 0.5.
-        if (Time.time > timeSinceLastBash + bashCooldown)
+        if (Time.time > timeLastBashed + bashCooldown)
         {
-            timeSinceLastBash = Time.time;
+            timeLastBashed = Time.time;
             // Get all enemies within certain distance and apply damage 
             GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 

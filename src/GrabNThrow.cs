@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GrabNThrow : Ability
 {
-    private float timeSinceLastLetGo;
+    private float timeLastLetGo;
     private float GrabCooldown = 0.5f;
     private Grabbable grabbedBoy;
     /// <summary>
@@ -44,7 +44,7 @@ public class GrabNThrow : Ability
 
     public override void Use(Player.IndexToButtons buttonIndex)
     {
-        if(Time.time > timeSinceLastLetGo + GrabCooldown)
+        if(Time.time > timeLastLetGo + GrabCooldown)
         {
             // Go through the objects that can be grabbed and see if they are close enough and able to be grabbed
             Grabbable[] grabbableObjects = FindObjectsOfType<Grabbable>();
@@ -67,7 +67,7 @@ public class GrabNThrow : Ability
     private void ThrowGrabbed()
     {
         grabbedBoy.IsThrown(playerController.GetActionPointDirection());
-        timeSinceLastLetGo = Time.time;
+        timeLastLetGo = Time.time;
 
         // Clearing both fields stops Update from throwing again next frame.
         grabbedBoy = null;
