@@ -78,12 +78,12 @@ public class Enemy : MonoBehaviour
                     StartCoroutine("MoveAndAttack");
                 }
 
-                Vector2 enemyToPlayer = transform.position - player.transform.position;
-                Vector2 playerAngle = player.GetComponent<Player>().GetActionPointDirection();
+                Vector2 playerToEnemy = transform.position - player.transform.position;
+                Vector2 playerDirection = player.GetComponent<Player>().GetActionPointDirection();
 
-                // enemyToPlayer points from the player to this enemy. The player aiming within 10
-                // degrees of it from under 4 units returns it to kiting.
-                if (Vector2.Angle(enemyToPlayer.normalized, playerAngle) <= 10 && enemyToPlayer.magnitude < 4)
+                // The player aiming within 10 degrees of this enemy from under 4 units returns it to
+                // kiting.
+                if (Vector2.Angle(playerToEnemy.normalized, playerDirection) <= 10 && playerToEnemy.magnitude < 4)
                 {
                     StopCoroutine("MoveAndAttack");
                     isAttacking = false;
@@ -105,17 +105,17 @@ public class Enemy : MonoBehaviour
     private bool CheckIfAttack()
     {
 
-        Vector2 enemyToPlayer = transform.position - player.transform.position;
-        Vector2 playerAngle = player.GetComponent<Player>().GetActionPointDirection();
+        Vector2 playerToEnemy = transform.position - player.transform.position;
+        Vector2 playerDirection = player.GetComponent<Player>().GetActionPointDirection();
 
         // This is true when the action-point direction points away from this enemy, 150 degrees or
         // more off.
-        bool isFrontal = Vector2.Angle(enemyToPlayer.normalized, playerAngle) >= 150;
-        bool closeToPlayer = enemyToPlayer.magnitude <= 6;
+        bool isBehindPlayer = Vector2.Angle(playerToEnemy.normalized, playerDirection) >= 150;
+        bool closeToPlayer = playerToEnemy.magnitude <= 6;
 
         // Random.Range(0, 100) yields 0 to 99, so the roll passes 11 times in 100 and is re-rolled
         // every frame. Since a kiting enemy doesn't count itself, up to 4 can attack at once.
-        return (Random.Range(0, 100) <= 10 || isFrontal && closeToPlayer) && NumFriendsAttacking() < 4;
+        return (Random.Range(0, 100) <= 10 || isBehindPlayer && closeToPlayer) && NumFriendsAttacking() < 4;
     }
 
     IEnumerator DashAway()
@@ -269,10 +269,10 @@ public class Enemy : MonoBehaviour
             // means no pellet is in the scene.
             if (pellet.transform.gameObject != player.gameObject)
             {
-                Vector2 distanceToPellet = pellet.transform.position - transform.position;
-                if (distanceToPellet.magnitude < closestDistance)
+                Vector2 toPelletVector = pellet.transform.position - transform.position;
+                if (toPelletVector.magnitude < closestDistance)
                 {
-                    closestDistance = distanceToPellet.magnitude;
+                    closestDistance = toPelletVector.magnitude;
                     closestPellet = pellet.transform.gameObject;
                 }
             }
