@@ -157,7 +157,7 @@ public class Enemy : MonoBehaviour
         while (toPlayer.magnitude > 0.5f)
         {
             transform.Translate(toPlayer.normalized * speed * Time.deltaTime);
-            toPlayer = (Vector2)player.transform.position - (Vector2)transform.position;
+            toPlayer = player.transform.position - transform.position;
 
             // If the enemy hasn't closed within 0.5 units in 4 s, the attack ends with no hit.
             if (Time.time > attackStartTime + 4)
