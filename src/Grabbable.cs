@@ -79,12 +79,12 @@ public class Grabbable : MonoBehaviour
         // A zero direction gives a target at the current position, ending the throw at once.
         Vector2 target = (Vector2)gameObject.transform.position + direction * throwDistance;
 
-        StartCoroutine(Throwing(target, direction));
+        StartCoroutine(Throwing(target));
 
         isThrowing = true;
     }
 
-    IEnumerator Throwing(Vector2 target, Vector2 direction)
+    IEnumerator Throwing(Vector2 target)
     {
         while(Vector2.Distance(gameObject.transform.position, target) > 0.1f)
         {
